@@ -154,7 +154,7 @@ public class Zone : MonoBehaviour
     /// Freezes movement and starts the hit effect. When nPerfect is above 0, the "PERFECT +n"
     /// banner also opens, on the side opposite the zone's x.
     /// </summary>
-    public void Colorize(bool p, int nPerfect)
+    public void Colorize(bool p, int nPerfect = 0)
     {
         isPerfect = p;
         isMoving = false;
