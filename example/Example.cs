@@ -96,7 +96,8 @@ public static class Example {
 	public static List<string> Texts() {
 		List<string> all = new List<string>();
 		foreach (TextMesh t in Object.FindObjectsOfType<TextMesh>()) {
-			if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) {
+			Vector3 p = Camera.main.WorldToScreenPoint(t.transform.position);
+			if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text) && p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height) {
 				all.Add(t.name + ": " + t.text);
 			}
 		}
@@ -239,6 +240,8 @@ public static class Example {
 		Fill(zone.wall, zone.wall.transform);
 		zone.wall.transform.localScale = new Vector3(120, 10, 1);
 		Under(zone.zoneTextHolder, zone.zoneText.transform);
+		Under(zone.perfect_left.transform, zone.perfectText1.transform, zone.perfectScaler1_left, zone.perfectScaler2_left);
+		Under(zone.perfect_right.transform, zone.perfectText2.transform, zone.perfectScaler1_right, zone.perfectScaler2_right);
 		return zone;
 	}
 
@@ -402,6 +405,7 @@ public static class Example {
 		}
 		Component comp = go.AddComponent(t == typeof(Renderer) ? typeof(MeshRenderer) : t);
 		if (comp is TextMesh) {
+			((TextMesh)comp).text = name;
 			go.AddComponent<MeshRenderer>();
 		}
 		if (go.GetComponent<Renderer>() != null) {

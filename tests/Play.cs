@@ -58,6 +58,25 @@ public static class Play {
 		Start("wait 7");
 	}
 
+	// As a player watching the power bar: waits until it points at the zone above the ball, then holds
+	// for the fill that carries the ball that far times reach (1: onto the zone's centre).
+	public static void Throw(float reach = 1) {
+		Player player = SkinManager.Instance.currentSkin.player;
+		Vector3 d = Vector3.zero;
+		foreach (Zone z in Gamelogic.Instance.gameMode.zones) {
+			d = z.transform.position - player.transform.position;
+			d.z = 0;
+			if (d.y > 100) {
+				break;
+			}
+		}
+		for (int i = 0; i < 1000 && Vector3.Angle(player.powerBarContainer.rotation * Vector3.up, d) > 1; i++) {
+			EngineHost.Frame();
+		}
+		float fill = (2.5f * d.magnitude * reach - 400) / 2100;
+		Do("hold " + (2 * fill + Time.deltaTime).ToString(System.Globalization.CultureInfo.InvariantCulture), "wait 4");
+	}
+
 	public static string Text(string name) {
 		TextMesh t = GameObject.Find(name).GetComponent<TextMesh>();
 		return t.text;
