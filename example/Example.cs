@@ -175,6 +175,10 @@ public static class Example {
 		foreach (string n in new[] { "Tennis", "Soccer", "Eight", "Planet", "Donut", "Eye" }) {
 			balls.balls.Add(BallPrefab(n));
 		}
+		// One ball for every 5 missions up to the last (mission 150 done unlocks ball 29).
+		for (int i = balls.balls.Count; i < 30; i++) {
+			balls.balls.Add(BallPrefab("Ball " + i));
+		}
 
 		SoundManager sound = new GameObject("SoundManager", typeof(SoundManager)).GetComponent<SoundManager>();
 		Fill(sound, sound.transform, 3);
@@ -188,6 +192,8 @@ public static class Example {
 		Under(ingame.missionCompletedContainer, ingame.missionCompletedDesc.transform);
 
 		TutorialAnimHowToPlay tut = new GameObject("TutorialAnimHowToPlay", typeof(TutorialAnimHowToPlay)).GetComponent<TutorialAnimHowToPlay>();
+		// Where the camera looks during the tutorial, so that its texts are on screen.
+		tut.transform.position = new Vector3(0, -3000, 0);
 		tut.zone = ZoneObject("TutorialZone", tut.transform);
 		tut.zone.transform.position = new Vector3(0, -3300, 0);
 		Fill(tut, tut.transform);

@@ -129,7 +129,7 @@ public class LeaderboardServer {
 			int rewarded, rank;
 			if (!int.TryParse(form["rewarded"], out rewarded) || !int.TryParse(form["rank"], out rank)) return Reply(eCode.userDataCannotUpdate, null);
 			user.rewarded = rewarded;
-			return Reply(eCode.ok, Data(Ranking().IndexOf(user) + 1));
+			return Reply(eCode.ok, Data(user.lastRank));
 		}
 	}
 
