@@ -245,6 +245,7 @@ public static class Example {
 		zone.perfect.AddComponent<MeshRenderer>();
 		Fill(zone.wall, zone.wall.transform);
 		zone.wall.transform.localScale = new Vector3(120, 10, 1);
+		zone.wall.gameObject.SetActive(false);
 		Under(zone.zoneTextHolder, zone.zoneText.transform);
 		Under(zone.perfect_left.transform, zone.perfectText1.transform, zone.perfectScaler1_left, zone.perfectScaler2_left);
 		Under(zone.perfect_right.transform, zone.perfectText2.transform, zone.perfectScaler1_right, zone.perfectScaler2_right);
