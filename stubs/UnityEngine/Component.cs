@@ -12,10 +12,7 @@ namespace UnityEngine {
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
-		public bool CompareTag(string tag) { return gameObject.tag == tag; }
 	}
 
 	public class Behaviour : Component {

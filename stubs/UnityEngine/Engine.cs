@@ -25,20 +25,6 @@ namespace UnityEngine {
 		// Exceptions thrown by game code; like Unity they are logged and the frame goes on.
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
-		public static void Reset() {
-			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
-			objects.Clear(); behaviours.Clear(); routines.Clear(); destroyQueue.Clear(); pending.Clear();
-			levels.Clear(); additive.Clear(); Resources.registry.Clear(); Exceptions.Clear();
-			executionOrder = new Type[0];
-			defer = 0; loadLevel = -1;
-			Time.frameCount = 0; Time.time = 0;
-			Input.mousePosition = Vector3.zero; Input.hostHeld = Input.held = Input.down = Input.up = false;
-			Input.keys.Clear(); Input.hostKeys.Clear();
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			Application.targetFrameRate = -1;
-			QuitRequested = false;
-		}
-
 		public static void RegisterLevel(int index, Action build) { levels[index] = build; }
 
 		// Awake/OnEnable/Start/Update order by type (first matching entry); other types after, in creation order.

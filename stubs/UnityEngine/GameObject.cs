@@ -47,22 +47,6 @@ namespace UnityEngine {
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
-		public T[] GetComponents<T>() {
-			List<T> l = new List<T>();
-			foreach (Component c in components) if (c is T && !c.destroyed) l.Add((T)(object)c);
-			return l.ToArray();
-		}
-		// This object or an active child, depth first.
-		public T GetComponentInChildren<T>() {
-			T c = GetComponent<T>();
-			if (c != null) return c;
-			foreach (Transform ch in transform.children) if (ch.gameObject.activeInHierarchy) {
-				c = ch.gameObject.GetComponentInChildren<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
 		// Calls the method (private too) on every component that has it; inactive objects get nothing.
 		public void SendMessage(string methodName, object value = null) {
 			if (!activeInHierarchy) return;

@@ -90,29 +90,6 @@ namespace UnityEngine {
 			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 
-		public Vector3 eulerAngles {
-			get {
-				// Rotation matrix entries of R = Ry * Rx * Rz.
-				float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-				float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-				float ex = (float)Math.Asin(Mathf.Clamp(-m12, -1f, 1f)), ey, ez;
-				if (Math.Abs(m12) < 0.9999f) {
-					ey = (float)Math.Atan2(m02, m22);
-					ez = (float)Math.Atan2(m10, m11);
-				} else {
-					float m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - w * y);
-					ey = (float)Math.Atan2(-m20, m00);
-					ez = 0;
-				}
-				return new Vector3(Deg360(ex), Deg360(ey), Deg360(ez));
-			}
-			set { this = Euler(value); }
-		}
-		static float Deg360(float rad) {
-			float d = rad * Mathf.Rad2Deg % 360f;
-			if (d < 0) d += 360f;
-			return d >= 360f ? 0f : d + 0f;
-		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) {
 			return new Quaternion(
@@ -135,7 +112,6 @@ namespace UnityEngine {
 		public Color(float r, float g, float b) : this(r, g, b, 1) {}
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color Lerp(Color a, Color b, float t) {
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);

@@ -19,9 +19,8 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width { get; private set; } = 1080;
-		public static int height { get; private set; } = 1920;
-		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+		public static int width { get { return 1080; } }
+		public static int height { get { return 1920; } }
 	}
 
 	public static class QualitySettings {
@@ -94,7 +93,6 @@ namespace UnityEngine {
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 	}
 }
 

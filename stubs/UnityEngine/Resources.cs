@@ -6,13 +6,7 @@ namespace UnityEngine {
 	public static class Resources {
 		internal static Dictionary<string, Object> registry = new Dictionary<string, Object>();
 
-		// Assets outlive level loads.
-		public static void Register(string path, Object obj) {
-			if (obj is GameObject || obj is Component) Object.DontDestroyOnLoad(obj);
-			registry[path] = obj;
-		}
-
-		// What was registered under the path, else a blank asset of the type made once: a prefab (an
+		// A blank asset of the type, made once for the path: a prefab (an
 		// object under an inactive holder) with the component, or an object named after the file.
 		public static T Load<T>(string path) where T : Object {
 			Object o;
