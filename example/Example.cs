@@ -204,7 +204,7 @@ public static class Example {
 
 		// Texts, marks and buttons that change with the skin.
 		SkinColorText text = Child<SkinColorText>("skinText", menu.GUI_Main, new Vector3(0, -300, 0));
-		text.gameObject.AddComponent<TextMesh>().text = "INTO THE CIRCLE";
+		text.gameObject.AddComponent<TextMesh>().text = "TITLE";
 		text.gameObject.AddComponent<MeshRenderer>();
 		text.colors = new[] { Color.white, Color.black, new Color(1, 0, 0), new Color(0, 0, 1) };
 		text.tag = "SkinTextColor";

@@ -84,7 +84,7 @@ public class MenuTests {
 		Assert.Equal(new[] { "$0.99", "$1.99", "$2.99", "$4.99" }, M.iapPriceTexts.Select(t => t.text));
 		Play.Log.Clear();
 		Play.Do("tap btnShopPack1", "wait 0.5");
-		Assert.Equal(new[] { "Handheld: StartActivityIndicator", "Billing: Purchase intothecircle.stars1 -> unpaid", "Handheld: StopActivityIndicator" },
+		Assert.Equal(new[] { "Handheld: StartActivityIndicator", "Billing: Purchase " + PlatformData.IAPs[0] + " -> unpaid", "Handheld: StopActivityIndicator" },
 			Play.Log.Where(l => l.StartsWith("Handheld") || l.StartsWith("Billing")));
 		Assert.False(M.inputEater.activeSelf);
 		Assert.False(Play.Shown("GUI_StarRewardPopup"));

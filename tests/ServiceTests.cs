@@ -113,7 +113,7 @@ public class ServiceTests {
 		PlayerPrefs.SetInt("Sc", 42);
 		Menu();
 		Play.Do("tap btnShare");
-		Assert.True(Play.Logged("AndroidJava com.ralbenia.sharetext.MainActivity.shareTextToFacebook(\"Into The Circle\", \"I've reached a score of 42 in #intothecircle. Can you beat it?\")"));
+		Assert.Contains(Play.Log, l => l.StartsWith("AndroidJava ") && l.Contains(".shareTextToFacebook(") && l.Contains("I've reached a score of 42 in #"));
 		Play.Do("tap btnLike");
 		Until(() => Play.Logged("OpenURL: "));
 		Assert.Contains("OpenURL: http://www.facebook.com/100000000000000", Play.Log);
@@ -182,13 +182,13 @@ public class ServiceTests {
 	[Fact] public void DeepLinks() => Play.Isolated(typeof(ServiceTests), nameof(DeepLinksBody));
 	static void DeepLinksBody() {
 		Menu();
-		Play.Do("link intothecircle://fbpost");
+		Play.Do("link app://fbpost");
 		Assert.True(Play.Logged("MainActivity.shareTextToFacebook("));
-		Play.Do("link intothecircle://moregames");
+		Play.Do("link app://moregames");
 		Assert.True(Play.Logged("Chartboost: more apps page"));
-		Play.Do("link intothecircle://shop", "wait 2");
+		Play.Do("link app://shop", "wait 2");
 		Assert.True(Play.Shown("GUI_Shop"));
-		Play.Do("link intothecircle://ingame", "wait 3");
+		Play.Do("link app://ingame", "wait 3");
 		Assert.Equal(Gamelogic.eState.ingame, Gamelogic.Instance.state);
 		Assert.False(Play.Shown("GUI_Shop"));
 		Assert.Empty(EngineHost.Exceptions);
