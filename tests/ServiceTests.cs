@@ -66,8 +66,7 @@ public class ServiceTests {
 			Assert.Equal(new[] { "1", "Player", score + "", "50" }, new[] { m.weeklyDatas[0].textRank.text, m.weeklyDatas[0].textName.text, m.weeklyDatas[0].textScore.text, m.weeklyDatas[0].textReward.text });
 			Assert.False(m.weeklyDatas[1].gameObject.activeSelf);
 			Assert.Equal("Player", m.weeklyDataFirst.textName.text);
-			Assert.InRange(Gamelogic.Instance.remainingTimeToWeeklyLbd().TotalMinutes, 1437, 1442);
-			Assert.Matches(@"^\d+h  \d+m$", m.textWeeklyTime.text);
+			Assert.Equal("23h  59m", m.textWeeklyTime.text);
 			Assert.Equal(-55, m.textWeeklyHint.localPosition.x);
 			Play.Do("tap btnWeeklyHint", "wait 0.5");
 			Assert.Equal(1400, m.textWeeklyHint.localPosition.x);

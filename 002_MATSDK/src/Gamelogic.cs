@@ -257,7 +257,7 @@ public class Gamelogic : MonoBehaviour {
                         }
 
                         if (table ["stime"] != null) {
-                            lastUpdatedWeeklyLdbd = (int)float.Parse (table ["stime"].ToString ());
+                            lastUpdatedWeeklyLdbd = (int)double.Parse (table ["stime"].ToString ());
                         }
                     } catch (System.Exception e) {
                         Debug.Log ("Exception - " + e.ToString ());
