@@ -326,6 +326,7 @@ public static class Example {
 		Under(menu.hasMissionContainer, menu.missionTitle.transform, menu.missionDesc.transform, menu.missionProgress.transform, menu.btnMissionSkip);
 		Under(menu.btnMissionSkip, menu.missionSkipPrice.transform);
 		Under(menu.goShopStartCount, menu.textShopStarCount.transform);
+		Under(menu.weeklyNoSocial.transform, menu.textNoSocial.transform);
 		Under(menu.weeklyHasInternet.transform, menu.weeklyDataFirst.transform, menu.lastWeekData.transform, menu.textLastWeekReward.transform, menu.textWeeklyTime.transform);
 		for (int i = 0; i < menu.iapPriceTexts.Length; i++) {
 			menu.iapPriceTexts[i].transform.parent = i == 0 ? menu.btnShopPack1 : i == 1 ? menu.btnShopPack2 : i == 2 ? menu.btnShopPack3 : menu.btnShopPack4;

@@ -1,4 +1,4 @@
-// Stand-in for the store's billing service: prices from billing-catalogue.txt; every purchase answers unpaid unless a test sets it paid.
+// Stand-in for the store's billing service: prices from billing-catalogue.txt (keyed by the part of a store id after its last dot); every purchase answers unpaid unless a test sets it paid.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,12 @@ public static class Billing {
 		Debug.Log("Billing: SetPaid " + value);
 	}
 
-	// Lines "productId price", read once.
+	// The catalogue's key of a store id: the part after its last dot.
+	static string Key(string productId) {
+		return productId.Substring(productId.LastIndexOf('.') + 1);
+	}
+
+	// Lines "key price", read once.
 	static Dictionary<string, string> Catalogue() {
 		if (catalogue != null) return catalogue;
 		catalogue = new Dictionary<string, string>();
@@ -36,14 +41,14 @@ public static class Billing {
 		Dictionary<string, string> found = new Dictionary<string, string>();
 		foreach (string id in productIds) {
 			string price;
-			if (id != null && Catalogue().TryGetValue(id, out price)) found[id] = price;
+			if (id != null && Catalogue().TryGetValue(Key(id), out price)) found[id] = price;
 		}
 		Debug.Log("Billing: QueryProducts " + string.Join(", ", productIds) + " -> " + found.Count + " found");
 		return found;
 	}
 
 	public static void Purchase(string productId, Action<string, bool, string> done) {
-		string error = productId == null || !Catalogue().ContainsKey(productId) ? "unknown product" : paid ? null : "unpaid";
+		string error = productId == null || !Catalogue().ContainsKey(Key(productId)) ? "unknown product" : paid ? null : "unpaid";
 		if (error == null && !bought.Contains(productId)) bought.Add(productId);
 		Debug.Log("Billing: Purchase " + productId + " -> " + (error ?? "paid"));
 		if (done != null) done(productId, error == null, error);

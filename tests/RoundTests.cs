@@ -95,7 +95,7 @@ public class RoundTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 3: the bar swings, the ball flies from the held force, lands and scores, a new zone comes, the camera follows.
+	// Job 3: the bar swings, the ball flies from the held force, lands and scores, a new zone comes, the camera follows; a walled zone is landed on and left.
 	[Fact] public void PlayRound() => Play.Isolated(typeof(RoundTests), nameof(PlayRoundBody));
 	static void PlayRoundBody() {
 		InGame();
@@ -109,6 +109,13 @@ public class RoundTests {
 		Assert.Equal("2", Play.Text("textScore"));
 		Assert.Equal(zones + 1, Mode.zones.Count);
 		Assert.True(Camera.main.transform.position.y > cam + 200);
+		// A zone with a wall: the ball bounces off it and lands on the zone, then goes on past it.
+		Z(2).wall.Init(0.5f);
+		Play.Throw(1);
+		Assert.Equal("3", Play.Text("textScore"));
+		Play.Throw(1);
+		Assert.InRange(Vector3.Distance(Ball.transform.position, Z(3).transform.position), 0, 60);
+		Assert.True(Mode.GetScore() > 3);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -232,7 +239,7 @@ public class RoundTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Results after the 10th play: every 10th asks for a review (no ad), others show AppLovin's interstitial, else Chartboost's;
+	// Results after the 10th play: every 10th asks for a review on the device (no ad), not again within its hours, others show AppLovin's interstitial, else Chartboost's;
 	// a score under the highscore is neither stored nor submitted.
 	[Fact] public void ResultsBranches() => Play.Isolated(typeof(RoundTests), nameof(ResultsBranchesBody));
 	static void ResultsBranchesBody() {
@@ -240,6 +247,8 @@ public class RoundTests {
 		Play.Throw(0.5f);
 		Play.Do("tap redLineLeft", "wait 2");
 		Assert.False(Play.Logged("INTERSTITIAL"));
+		Assert.Contains("AndroidJava com.game.core.CorePlugin.showReviewPrompt(\"RATE OUR GAME\", \"Please help us bringing new updates by giving it 5 stars.\")", Play.Log);
+		Assert.NotEqual("no", PlayerPrefs.GetString("LastRate", "no"));
 		Play.Do("tap btnPlay", "wait 2", "net off");
 		Play.Throw(0.5f);
 		Play.Do("tap redLineLeft", "wait 2");
@@ -252,6 +261,11 @@ public class RoundTests {
 		Assert.Equal(22, PlayerPrefs.GetInt("Plays"));
 		Assert.Equal(5, PlayerPrefs.GetInt("Sc"));
 		Assert.Single(Play.Log, l => l.Contains("ReportScore"));
+		PlayerPrefs.SetInt("Plays", 29);
+		Play.Do("tap btnPlay", "wait 2");
+		Play.Throw(0.5f);
+		Play.Do("tap redLineLeft", "wait 2");
+		Assert.Single(Play.Log, l => l.Contains(".showReviewPrompt("));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

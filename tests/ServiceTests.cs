@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -15,7 +16,6 @@ public class ServiceTests {
 	class Core : ICoreAdapter {
 		public List<string> calls = new List<string>();
 		public override void SaveCloudData(string data) { calls.Add("save " + data); }
-		public override void SendLocalNotification(float seconds, string message, CoreManager.eNotificationRepeatInterval repeat) { calls.Add(message); }
 	}
 
 	class Track : IAnalyticsAdapter {
@@ -193,7 +193,7 @@ public class ServiceTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 18: pausing saves mission progress and ball choice, schedules the notification, tells analytics; resuming measures a session.
+	// Job 18: pausing saves mission progress and ball choice, schedules the daily-reward notification on the device, tells analytics; resuming measures a session.
 	[Fact] public void PauseAndResume() => Play.Isolated(typeof(ServiceTests), nameof(PauseBody));
 	static void PauseBody() {
 		Menu();
@@ -201,16 +201,16 @@ public class ServiceTests {
 		Play.Throw();
 		PlayerPrefs.DeleteKey("msnpr");
 		PlayerPrefs.DeleteKey("CBI");
-		Core core = new Core();
 		Track track = new Track();
-		PluginManager.core = new CoreManager(core);
 		PluginManager.analytics = track;
 		int sessions = MATSDK.MATBinding.SessionsMeasured;
 		Play.Do("pause");
+		double nineAm = 86400 - (DateTime.Now - DateTime.Now.Date).TotalSeconds + 32400;
 		Assert.Equal(Gamelogic.Instance.MissionSystem.GetCurrentMissionProgress(), PlayerPrefs.GetFloat("msnpr", 9));
 		Assert.NotEqual(0, PlayerPrefs.GetFloat("msnpr"));
 		Assert.Equal(-1, PlayerPrefs.GetInt("CBI", 9));
-		Assert.Equal(new List<string> { "Your daily reward is ready. Come collect it!" }, core.calls);
+		Match n = Regex.Match(Play.Log.Single(l => l.Contains(".scheduleNotification(")), @"^AndroidJava \S+\.scheduleNotification\((\d+), ""Your daily reward is ready\. Come collect it!"", 86400\)$");
+		Assert.InRange(long.Parse(n.Groups[1].Value), nineAm - 5, nineAm + 1);
 		Assert.Equal(new List<eEvent> { eEvent.AppToBackground }, track.events);
 		Assert.Equal(sessions, MATSDK.MATBinding.SessionsMeasured);
 		Play.Do("resume");

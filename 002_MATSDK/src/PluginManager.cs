@@ -27,7 +27,11 @@ public class PluginManager : MonoBehaviour {
 		DontDestroyOnLoad(web);
 
 		analytics = new AnalyticsAdapterEditor();
+#if UNITY_ANDROID
+		core = new CoreManager(new CoreAdapterAndroid());
+#else
 		core = new CoreManager(new CoreAdapterEditor());
+#endif
 		ads = new AdsManager();
 		iap = new IAPManager();
 		social = new SocialManager();

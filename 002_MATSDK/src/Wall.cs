@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// A bar lying across its zone along the zone's x axis (a child of the zone; its localScale x is
 /// its length, y its thickness, in zone units) that slides side to side inside the zone's hit
-/// radius. The ball bounces off it.
+/// radius. The ball bounces off it on its way to the zone; the wall goes once the ball has landed there.
 /// </summary>
 public class Wall : MonoBehaviour {
 	// The zone's hit radius in its own units, as GameMode counts a landing (90 * zone scale).
@@ -23,6 +23,14 @@ public class Wall : MonoBehaviour {
 	}
 
 	void Update() {
+		// The wall stands in the way of a ball coming to its zone, never of one leaving it: once the
+		// ball has come to rest on the zone, the wall is gone.
+		Player ball = SkinManager.Instance.currentSkin.player;
+		Transform zone = transform.parent;
+		if (ball.IsStopped() && Util.GetDistance2D(ball.transform.position, zone.position) < ZONE_RADIUS * zone.localScale.x) {
+			gameObject.SetActive(false);
+			return;
+		}
 		phase += Time.deltaTime * speed;
 		Slide();
 	}

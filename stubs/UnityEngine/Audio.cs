@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): AudioSource, AudioClip, AudioListener (no sound, state only)
+// Stand-in for the Unity engine (UnityEngine): AudioSource, AudioClip, AudioListener (no sound: state, and a log line when a source plays or stops)
 using System;
 
 namespace UnityEngine {
@@ -14,8 +14,9 @@ namespace UnityEngine {
 		public bool loop;
 		public bool isPlaying { get; private set; }
 		bool paused;
-		public void Play() { isPlaying = true; paused = false; }
-		public void Stop() { isPlaying = paused = false; }
+		public void Play() { isPlaying = true; paused = false; Log("Play"); }
+		public void Stop() { isPlaying = paused = false; Log("Stop"); }
+		void Log(string what) { Debug.Log("AudioSource: " + what + " " + (clip != null ? clip.name : "(no clip)")); }
 		public void Pause() { if (isPlaying) paused = true; isPlaying = false; }
 		public void UnPause() { if (paused) isPlaying = true; paused = false; }
 	}
