@@ -82,6 +82,9 @@ public class MenuTests {
 		Assert.True(Play.Shown("GUI_Shop"));
 		Assert.Equal("15", M.textShopStarCount.text);
 		Assert.Equal(new[] { "$0.99", "$1.99", "$2.99", "$4.99" }, M.iapPriceTexts.Select(t => t.text));
+		// Products that have not all arrived: the known price shows, the others wait.
+		M.RefreshIAPPriceTexts(new System.Collections.Generic.Dictionary<eIAP, IAPProduct> { { eIAP.star_2, PluginManager.iap.GetIAPProducts()[eIAP.star_2] } });
+		Assert.Equal(new[] { "GETTING PRICE...", "$1.99", "GETTING PRICE...", "GETTING PRICE..." }, M.iapPriceTexts.Select(t => t.text));
 		Play.Log.Clear();
 		Play.Do("tap btnShopPack1", "wait 0.5");
 		Assert.Equal(new[] { "Handheld: StartActivityIndicator", "Billing: Purchase " + PlatformData.IAPs[0] + " -> unpaid", "Handheld: StopActivityIndicator" },

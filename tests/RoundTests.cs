@@ -116,6 +116,20 @@ public class RoundTests {
 		Play.Throw(1);
 		Assert.InRange(Vector3.Distance(Ball.transform.position, Z(3).transform.position), 0, 60);
 		Assert.True(Mode.GetScore() > 3);
+		// Sent straight into a zone's wall, the ball is put back mirrored: the frame after the hit it is farther out than the frame before.
+		Wall w = Z(4).wall;
+		w.Init(0);
+		Vector3 n = Quaternion.Euler(0, 0, 90) * w.transform.right;
+		n *= Mathf.Sign(Vector3.Dot(Ball.transform.position - w.transform.position, n));
+		float reach = Mathf.Abs(w.transform.lossyScale.y) * 0.5f + 17.5f * Ball.transform.localScale.x;
+		Ball.transform.position = w.transform.position + n * (reach + 5);
+		Ball.Throw(n * -2200, 0, Ball.transform.localScale.x);
+		float[] d = new float[2];
+		for (int i = 0; i < 2; i++) {
+			d[i] = Vector3.Dot(Ball.transform.position - w.transform.position, n);
+			EngineHost.Frame();
+		}
+		Assert.True(d[1] < reach && Vector3.Dot(Ball.transform.position - w.transform.position, n) > d[0], string.Join(" ", d));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

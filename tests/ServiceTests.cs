@@ -137,6 +137,8 @@ public class ServiceTests {
 		Assert.True(music.isPlaying);
 		Play.Do("tap btnShop");
 		Assert.True(sounds.GetChild(sounds.childCount - 1).GetComponent<AudioSource>().isPlaying);
+		Assert.Contains(SoundManager.Instance.Play(SoundManager.eSfx.InCirclePerfect).GetComponent<AudioSource>().clip, SoundManager.Instance.inCircle);
+		Assert.Contains(SoundManager.Instance.Play(SoundManager.eSfx.OutCirclePerfect).GetComponent<AudioSource>().clip, SoundManager.Instance.outCircle);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -238,6 +240,9 @@ public class ServiceTests {
 			Assert.False(Play.Logged(s));
 		}
 		Assert.False(PluginManager.ads.IsVideoAdAvailable(eAdNetwork.AppLovin));
+		// An interstitial asked for before init shows nothing, so the sound is not muted.
+		PluginManager.ads.ShowFullscreenAd(eAdNetwork.AppLovin);
+		Assert.Equal(1f, AudioListener.volume);
 		Play.Do("net on", "wait 0.5");
 		Assert.True(Play.Logged("PluginManager: connection opened"));
 		foreach (string s in inits) {

@@ -57,7 +57,7 @@ public class AdAdapterApplovin : IADAdapter
 	
 	public override void ShowVideoAd()
 	{
-        if (Application.internetReachability == NetworkReachability.NotReachable || !initied) return;
+        if (Application.internetReachability == NetworkReachability.NotReachable || !initied || !AppLovin.IsIncentInterstitialReady()) return;
 
 		if(PluginManager.ads.OnVideoStart !=null)
 			PluginManager.ads.OnVideoStart();
@@ -104,6 +104,8 @@ public class AdAdapterApplovin : IADAdapter
 	
 	public override bool ShowFullscreenAd()
 	{	
+		if (!initied || !AppLovin.HasPreloadedInterstitial()) return false;
+
 		originalVolume = AudioListener.volume;
 		AudioListener.volume = 0f;
 		AppLovin.ShowInterstitial();
@@ -113,6 +115,8 @@ public class AdAdapterApplovin : IADAdapter
 
 	public override bool ShowFullscreenAd(string placement)
 	{
+		if (!initied || !AppLovin.HasPreloadedInterstitial()) return false;
+
 		originalVolume = AudioListener.volume;
 		AudioListener.volume = 0f;
 		AppLovin.ShowInterstitial();

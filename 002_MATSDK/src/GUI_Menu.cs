@@ -199,6 +199,7 @@ public class GUI_Menu : MonoBehaviour {
 		}else{
 			Vector3 pos = textTitle.transform.localPosition;
 			pos.x = -125f * (384f / screenW2);
+			textTitle.transform.localPosition = pos;
 		}
 
 		Vector3 pos2 = btnLike.transform.localPosition;
@@ -768,21 +769,21 @@ public class GUI_Menu : MonoBehaviour {
 			priceList.Add("GETTING PRICE...");
 			priceList.Add("GETTING PRICE...");
 		}else{		
-			foreach (KeyValuePair<eIAP, IAPProduct> item in iaps) {
+			for (int n = 0; n < 4; n ++) {
 				
-				priceList.Add("");
+				priceList.Add("GETTING PRICE...");
 			}
 			
-			if (priceList.Count > 0) {
+			if (iaps.ContainsKey(eIAP.star_1)) {
 				priceList[0] = iaps[eIAP.star_1].formattedPrice;
 			}
-			if (priceList.Count > 1) {
+			if (iaps.ContainsKey(eIAP.star_2)) {
 				priceList[1] = iaps[eIAP.star_2].formattedPrice;
 			}
-			if (priceList.Count > 2) {
+			if (iaps.ContainsKey(eIAP.star_3)) {
 				priceList[2] = iaps[eIAP.star_3].formattedPrice;
 			}
-			if (priceList.Count > 3) {
+			if (iaps.ContainsKey(eIAP.ultimate)) {
 				priceList[3] = iaps[eIAP.ultimate].formattedPrice;
 			}
 		}
@@ -999,8 +1000,11 @@ public class GUI_Menu : MonoBehaviour {
 		GUI_DailyBonus.gameObject.SetActive(false);
 		RemoveShowedGUI(GUI_DailyBonus);
 		
-		yield return StartCoroutine(ShowStarReward(Gamelogic.Instance.dailyStarBonus));
+		int stars = Gamelogic.Instance.dailyStarBonus;
 		Gamelogic.Instance.dailyStarBonus = 0;
+		// A second hide started while this one ran finds the bonus taken and ends here.
+		if (stars == 0) yield break;
+		yield return StartCoroutine(ShowStarReward(stars));
 		Gamelogic.Instance.CheckFreeSkins();
 		
 	
@@ -1434,7 +1438,7 @@ public class GUI_Menu : MonoBehaviour {
 			textWeeklyTime.text = "0h  0m";
 		} else {
 			
-			textWeeklyTime.text = Mathf.Clamp(tss.Hours, 0, 23) + "h  " + Mathf.Clamp(tss.Minutes, 0, 59) + "m";
+			textWeeklyTime.text = Mathf.Max((int)tss.TotalHours, 0) + "h  " + Mathf.Clamp(tss.Minutes, 0, 59) + "m";
 		}
 	
 		textNoSocial.text = "Log in to Play Services to participate!";

@@ -114,7 +114,7 @@ public class Gamelogic : MonoBehaviour {
 			
 			if (GetMyWeeklyHighScore() > 0) {
 				TimeSpan ts = remainingTimeToWeeklyLbd();
-				if (ts != TimeSpan.MinValue ) {
+				if (ts > TimeSpan.Zero ) {
 					SetWeeklyTournamentNotification(ts);
 					SetDailyBonusNotification(2);
 				} else {
@@ -167,7 +167,8 @@ public class Gamelogic : MonoBehaviour {
                 Hashtable table = (Hashtable)MiniJSON.JsonDecode (msg.data);
 
                 int res = 0;
-                int.TryParse(table["data"].ToString(), out res);
+                if (table != null && table["data"] != null)
+                    int.TryParse(table["data"].ToString(), out res);
                 
                 Debug.Log ("OnLastWeekResult -> res: " + res);
             } else {

@@ -218,6 +218,7 @@ public class Player : MonoBehaviour {
 			// travelled last frame.
 			if (zone.wall.ComputeCollision(ref tempPos, prevPos, transform.localScale.x, ref tempForce)) {
 				transform.position = tempPos;
+				p = transform.position;
 				force = tempForce;
 			}
 		}

@@ -7,9 +7,9 @@ public class SkinMaterial : MonoBehaviour {
 	/// </summary>
 	void OnEnable() {
 		if (SkinManager.Instance != null) {
-			name = GetComponent<MeshRenderer>().material.name;
-			name = name.Split(' ')[0];
-			GetComponent<MeshRenderer>().material = Resources.Load<Material>("Skin" + SkinManager.Instance.skin + "/GUI/" + name);
+			string n = GetComponent<MeshRenderer>().material.name;
+			n = n.Split(' ')[0];
+			GetComponent<MeshRenderer>().material = Resources.Load<Material>("Skin" + SkinManager.Instance.skin + "/GUI/" + n);
 		}
 	}
 }

@@ -58,8 +58,8 @@ public class SoundManager : MonoBehaviour {
 			
 			// Random.Range with ints excludes the maximum, so any element can be picked; the array
 			// must not be empty.
-			case eSfx.InCircle: obj.GetComponent<AudioSource>().clip = inCircle[UnityEngine.Random.Range(0, inCircle.Length)]; break;
-			case eSfx.OutCircle: obj.GetComponent<AudioSource>().clip = outCircle[UnityEngine.Random.Range(0, outCircle.Length)]; break;
+			case eSfx.InCircle: case eSfx.InCirclePerfect: obj.GetComponent<AudioSource>().clip = inCircle[UnityEngine.Random.Range(0, inCircle.Length)]; break;
+			case eSfx.OutCircle: case eSfx.OutCirclePerfect: obj.GetComponent<AudioSource>().clip = outCircle[UnityEngine.Random.Range(0, outCircle.Length)]; break;
 			
 			case eSfx.Success: obj.GetComponent<AudioSource>().clip = success[UnityEngine.Random.Range(0, success.Length)]; break;
 			case eSfx.Perfect: obj.GetComponent<AudioSource>().clip = perfect; break;
