@@ -124,12 +124,12 @@ public class RoundTests {
 		float reach = Mathf.Abs(w.transform.lossyScale.y) * 0.5f + 17.5f * Ball.transform.localScale.x;
 		Ball.transform.position = w.transform.position + n * (reach + 5);
 		Ball.Throw(n * -2200, 0, Ball.transform.localScale.x);
-		float[] d = new float[2];
-		for (int i = 0; i < 2; i++) {
+		float[] d = new float[3];
+		for (int i = 0; i < 3; i++) {
+			if (i > 0) EngineHost.Frame();
 			d[i] = Vector3.Dot(Ball.transform.position - w.transform.position, n);
-			EngineHost.Frame();
 		}
-		Assert.True(d[1] < reach && Vector3.Dot(Ball.transform.position - w.transform.position, n) > d[0], string.Join(" ", d));
+		Assert.True(d[1] < reach && d[2] > d[0], string.Join(" ", d));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
