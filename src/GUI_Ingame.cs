@@ -75,7 +75,7 @@ public class GUI_Ingame : MonoBehaviour {
     {
         var lvl = Gamelogic.Instance.MissionSystem.CurrentLevel;
         // Levels above 150 hide the mission panel entirely.
-        var maxLvl = 150;
+        var maxLvl = MissionSystem.MAX_LEVEL;
         if (lvl <= maxLvl)
         {
            

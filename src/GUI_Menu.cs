@@ -732,7 +732,7 @@ public class GUI_Menu : MonoBehaviour {
 	
 	public void SetMission() {
 		int prg = Gamelogic.Instance.MissionSystem.CurrentLevel;
-		int maxLevel = 150;
+		int maxLevel = MissionSystem.MAX_LEVEL;
 		bool has = (prg <= maxLevel);
 		
 		hasMissionContainer.gameObject.SetActive(has);

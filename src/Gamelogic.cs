@@ -143,7 +143,7 @@ public class Gamelogic : MonoBehaviour {
     public void GetWeeklyLeaderboard(){
         Debug.Log ("GetWeeklyLeaderboard");
 		if (Application.internetReachability != NetworkReachability.NotReachable) {
-			WebRequestHandler.Instance.AddParams ("cmd", 1001 + "" );
+			WebRequestHandler.Instance.AddParams ("cmd", (int)eServerCommands.USER_ListTop500 + "" );
 			WebRequestHandler.Instance.AddParams ("gcId", PluginManager.social.GetID ());
 			WebRequestHandler.Instance.StartRequest (WebRequestHandler.HOST_URL_USER_CMD, OnWeeklyLeaderboard );
 		}
@@ -155,7 +155,7 @@ public class Gamelogic : MonoBehaviour {
 
     public void GetLastWeekResult(){
 		if (Application.internetReachability != NetworkReachability.NotReachable) {
-			WebRequestHandler.Instance.AddParams ("cmd", 1003 + "" );
+			WebRequestHandler.Instance.AddParams ("cmd", (int)eServerCommands.USER_GetLastWeekResult + "" );
 			WebRequestHandler.Instance.AddParams ("gcId", PluginManager.social.GetID ());
 			WebRequestHandler.Instance.StartRequest (WebRequestHandler.HOST_URL_USER_CMD, OnLastWeekResult );
 		}
@@ -201,7 +201,7 @@ public class Gamelogic : MonoBehaviour {
 			return;
 		
 		if (Application.internetReachability != NetworkReachability.NotReachable) {
-			WebRequestHandler.Instance.AddParams ("cmd", 1002 + "" );
+			WebRequestHandler.Instance.AddParams ("cmd", (int)eServerCommands.USER_SendHighScore + "" );
 			WebRequestHandler.Instance.AddParams ("gcId", PluginManager.social.GetID ());
 			WebRequestHandler.Instance.AddParams ("score", maxScore  + "" );
 			WebRequestHandler.Instance.AddParams ("name", PluginManager.social.GetMe ().name );
@@ -333,7 +333,7 @@ public class Gamelogic : MonoBehaviour {
 
 	public void updateUserWeeklyReward(int rank){
 		if (Application.internetReachability != NetworkReachability.NotReachable) {
-			WebRequestHandler.Instance.AddParams ("cmd", 1004 + "" );
+			WebRequestHandler.Instance.AddParams ("cmd", (int)eServerCommands.USER_UpdateReward + "" );
 			WebRequestHandler.Instance.AddParams ("gcId", PluginManager.social.GetID() );
 			WebRequestHandler.Instance.AddParams ("rewarded", 1 + "");
 			WebRequestHandler.Instance.AddParams ("rank", rank + "");

@@ -38,7 +38,7 @@ public class Wall : MonoBehaviour {
 	void Slide() {
 		float range = Mathf.Max(0f, ZONE_RADIUS - transform.localScale.x * 0.5f);
 		Vector3 p = transform.localPosition;
-		p.x = range * Mathf.Sin(phase * 3.14159265f);
+		p.x = range * Mathf.Sin(phase * Mathf.PI);
 		transform.localPosition = p;
 	}
 
