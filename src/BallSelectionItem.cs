@@ -81,7 +81,7 @@ public class BallSelectionItem : MonoBehaviour
 		if (ball.isUnlocked) {
 			// The visual is created once and reused on later refreshes.
 			if (ballVisual == null) {
-				ballVisual = (GameObject) GameObject.Instantiate(ball.visual);
+				ballVisual = GameObject.Instantiate(ball.visual);
 				ballVisual.transform.parent = visual;
 				ballVisual.transform.localPosition = Vector3.zero;
 				ballVisual.transform.localScale = new Vector3(2f, 2f, 2f);                

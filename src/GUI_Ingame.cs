@@ -22,7 +22,6 @@ public class GUI_Ingame : MonoBehaviour {
         Instance = this;
 
         var sw = Gamelogic.Instance.GetScreenWidth() * 0.5f;
-        var sh = Gamelogic.Instance.GetScreenHeight() * 0.5f;
 
         var pos = redLineLeft.position;
         // The right line mirrors the left one around x = 0.

@@ -1076,7 +1076,7 @@ public class GUI_Menu : MonoBehaviour {
 		
 		float t = 0f;
 		while (t < 1f) {
-			t += ((Time.deltaTime * 0.75f) * menuAnimSpeed);
+			t += Time.deltaTime * 0.75f * menuAnimSpeed;
 			
 			p.y = Util.Hermite(yFrom, yTo, Util.Berp(0, 1, t));
 			GUI_SkinTrialPopup.transform.localPosition = p;
@@ -1126,7 +1126,7 @@ public class GUI_Menu : MonoBehaviour {
 
 		Ball b = BallManager.instance.GetBall(ballIdx);
 		textBallUnlockName.text = b.name;
-		ballUnlockVisual = (GameObject)GameObject.Instantiate(b.visual);
+		ballUnlockVisual = GameObject.Instantiate(b.visual);
 		ballUnlockVisual.transform.parent = ballUnlockVisualparent;
 		ballUnlockVisual.transform.localPosition = Vector3.zero;
 		ballUnlockVisual.transform.localScale = new Vector3(2, 2, 2);
@@ -1140,7 +1140,7 @@ public class GUI_Menu : MonoBehaviour {
 		
 		float t = 0f;
 		while (t < 1f) {
-			t += ((Time.deltaTime * 0.75f) * menuAnimSpeed);
+			t += Time.deltaTime * 0.75f * menuAnimSpeed;
 			
 			p.y = Util.Hermite(yFrom, yTo, Util.Berp(0, 1, t));
 			GUI_BallUnlockedPopup.transform.localPosition = p;
@@ -1200,7 +1200,7 @@ public class GUI_Menu : MonoBehaviour {
 		
 		float t = 0f;
 		while (t < 1f) {
-			t += ((Time.deltaTime * 0.75f) * menuAnimSpeed);
+			t += Time.deltaTime * 0.75f * menuAnimSpeed;
 			
 			p.y = Util.Hermite(yFrom, yTo, Util.Berp(0, 1, t));
 			GUI_NoRewardVideoPopup.transform.localPosition = p;
@@ -1254,7 +1254,7 @@ public class GUI_Menu : MonoBehaviour {
 		
 		float t = 0f;
 		while (t < 1f) {
-			t += ((Time.deltaTime * 0.75f) * menuAnimSpeed);
+			t += Time.deltaTime * 0.75f * menuAnimSpeed;
 			
 			p.y = Util.Hermite(yFrom, yTo, Util.Berp(0, 1, t));
 			GUI_WeeklyRankingRewardPopup.transform.localPosition = p;
@@ -1297,7 +1297,7 @@ public class GUI_Menu : MonoBehaviour {
 		GUI_BallSelection.gameObject.SetActive(true);
 		AddShowedGUI(GUI_BallSelection);
 		for (int i = -2; i < BallManager.instance.balls.Count; i++) {
-			BallSelectionItem c = (BallSelectionItem)Instantiate(ballSelectionItem);
+			BallSelectionItem c = Instantiate(ballSelectionItem);
 			c.transform.parent = ballSelectionScroller;
 			c.gameObject.SetActive(true);
 			c.transform.localPosition = new Vector3(50, i * -120f, 0);
@@ -1564,7 +1564,7 @@ public class GUI_Menu : MonoBehaviour {
 		
 		float t = 0f;
 		while (t < 1f) {
-			t += ((Time.deltaTime * 0.75f) * menuAnimSpeed);
+			t += Time.deltaTime * 0.75f * menuAnimSpeed;
 			
 			p.y = Util.Hermite(yFrom, yTo, Util.Berp(0, 1, t));
 			GUI_QuitPopup.transform.localPosition = p;
@@ -1618,7 +1618,7 @@ public class GUI_Menu : MonoBehaviour {
 		
 		float t = 0f;
 		while (t < 1f) {
-			t += ((Time.deltaTime * 0.75f) * menuAnimSpeed);
+			t += Time.deltaTime * 0.75f * menuAnimSpeed;
 			
 			p.y = Util.Hermite(yFrom, yTo, Util.Berp(0, 1, t));
 			GUI_PlayservicesPopup.transform.localPosition = p;

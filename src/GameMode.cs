@@ -506,7 +506,7 @@ public class GameMode : MonoBehaviour {
 			reward = Random.Range(0.7f, 1f);
 		}
 
-		Zone obj = (Zone)Instantiate(SkinManager.Instance.currentSkin.zonePrefab);
+		Zone obj = Instantiate(SkinManager.Instance.currentSkin.zonePrefab);
 		obj.name = "Zone " + nZone;
 		obj.transform.parent = transform;
 		obj.Set(nZone, zonePosition, zoneScale, UnityEngine.Random.value < runwayProbability, reward);
@@ -558,7 +558,7 @@ public class GameMode : MonoBehaviour {
             zoneScale = 1.15f;
         }
 
-		Zone obj = (Zone)Instantiate(SkinManager.Instance.currentSkin.zonePrefab);
+		Zone obj = Instantiate(SkinManager.Instance.currentSkin.zonePrefab);
 		obj.name = "Zone " + nZone;
 		obj.transform.parent = transform;
 		obj.Set(nZone, zonePosition, zoneScale, false, 0);

@@ -220,8 +220,7 @@ public class Gamelogic : MonoBehaviour {
             origDate = origDate.AddSeconds (lastUpdatedWeeklyLdbd);
             DateTime nextLbd = origDate.AddDays(1);
 
-            TimeSpan ts =  nextLbd.Subtract (System.DateTime.UtcNow);
-            return ts;
+            return nextLbd.Subtract (System.DateTime.UtcNow);
         } catch (System.Exception e) {
             Debug.Log ("Exception - " + e.ToString ());
         }

@@ -108,7 +108,7 @@ public class Player : MonoBehaviour {
 			var ballObject = ball.visual;
 			
 		
-			visuals = Instantiate(ballObject) as GameObject;
+			visuals = Instantiate(ballObject);
 			visuals.transform.parent = transform;
 			visuals.transform.localPosition = ballObject.transform.localPosition;
 			visuals.transform.localRotation = ballObject.transform.localRotation;
@@ -118,7 +118,7 @@ public class Player : MonoBehaviour {
 			
 			// This replaces psTrail, so Update's trail handling always acts on the current skin's
 			// trail.
-			psTrail = Instantiate(psTrailObject) as ParticleSystem;
+			psTrail = Instantiate(psTrailObject);
 			psTrail.transform.parent = transform;
 			psTrail.transform.localPosition = psTrailObject.transform.localPosition;
 			psTrail.transform.localRotation = psTrailObject.transform.localRotation;
@@ -174,10 +174,8 @@ public class Player : MonoBehaviour {
 			force.x *= -1;
 			didCollideWithWallSinceThrow = true;
 			
-			Vector3 blah = force;
-		
-			var ccw = Vector3.Cross(Vector3.up, blah).z > 0 ? 1 : -1;
-			transform.rotation = Quaternion.Euler(0, 0, ccw * Vector3.Angle(Vector3.up, blah));
+			var ccw = Vector3.Cross(Vector3.up, force).z > 0 ? 1 : -1;
+			transform.rotation = Quaternion.Euler(0, 0, ccw * Vector3.Angle(Vector3.up, force));
 			
 			// Puts the effect 17.5 units out, at the wall side of the ball.
 			psWallHitLeft.transform.position = p + Vector3.left*17.5f;
@@ -194,10 +192,8 @@ public class Player : MonoBehaviour {
 			force.x *= -1;
 			didCollideWithWallSinceThrow = true;
 			
-			Vector3 blah = force;
-			
-			var ccw = Vector3.Cross(Vector3.up, blah).z > 0 ? 1 : -1;
-			transform.rotation = Quaternion.Euler(0, 0, ccw * Vector3.Angle(Vector3.up, blah));
+			var ccw = Vector3.Cross(Vector3.up, force).z > 0 ? 1 : -1;
+			transform.rotation = Quaternion.Euler(0, 0, ccw * Vector3.Angle(Vector3.up, force));
 			
 			psWallHitRight.transform.position = p + Vector3.right*17.5f;
 			psWallHitRight.Play(true);

@@ -36,7 +36,7 @@ public class SkinManager : MonoBehaviour {
 		currentSkin.ingameObject.transform.position = Vector3.zero;
 		Camera.main.backgroundColor = currentSkin.backgroundColor;
 		
-		((Renderer)Gamelogic.Instance.fader).material.color = currentSkin.backgroundColor;
+		Gamelogic.Instance.fader.material.color = currentSkin.backgroundColor;
 		
 		var obj = GameObject.FindGameObjectsWithTag("SkinTextColor");
 		for (int i = 0; i < obj.Length; ++i) {

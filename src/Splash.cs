@@ -26,7 +26,7 @@ public class Splash : MonoBehaviour {
 		isAnimFinished = false;
 		// The static flag limits PluginManager to one instance per run.
 		if (!isPluginManagerAdded) {
-			PluginManager p = Instantiate(Resources.Load<PluginManager>("PluginManager"));
+			Instantiate(Resources.Load<PluginManager>("PluginManager"));
 			isPluginManagerAdded = true;
 		}
 	}
@@ -48,8 +48,7 @@ public class Splash : MonoBehaviour {
 		float t = 0;
 		Color c = Color.white;
 		while (t < 1) {
-			float cc = 1-t;
-			c.a = cc;
+			c.a = 1-t;
 			telmemexSplash.material.color = c;
 			
 			// t rises by deltaTime / fadeOutTime, so the fade lasts fadeOutTime seconds: 0.5 s at
@@ -70,8 +69,7 @@ public class Splash : MonoBehaviour {
 		c = Color.white;
 		c.a = 0;
 		while (t < 1) {
-			float cc = t;
-			c.a = cc;
+			c.a = t;
 			zipzapSplash.material.color = c;
 			
 			t += 1/fadeInTime*Time.deltaTime;
@@ -95,8 +93,7 @@ public class Splash : MonoBehaviour {
 		c = Color.white;
 		c.a = 1;
 		while (t < 1) {
-			float cc = 1-t;
-			c.a = cc;
+			c.a = 1-t;
 			zipzapSplash.material.color = c;
 			
 			t += 1/fadeOutTime*Time.deltaTime;
