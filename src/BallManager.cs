@@ -114,9 +114,9 @@ public class BallManager : MonoBehaviour
 			currentBallIndex = 0;
 		}
 
-		Ball current0 = balls[currentBallIndex];
-		current0.isUnlocked = GetUnlockedStatus(currentBallIndex);
-		return current0;
+		Ball ball = balls[currentBallIndex];
+		ball.isUnlocked = GetUnlockedStatus(currentBallIndex);
+		return ball;
 	}
 
 	// -1:default, -2:random, built-in ball :0~

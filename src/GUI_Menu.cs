@@ -724,16 +724,16 @@ public class GUI_Menu : MonoBehaviour {
 		textSkinTrialRemainingTime.gameObject.SetActive(freeSkins && !Gamelogic.Instance.HasUltimatePack());
 		if (freeSkins && !Gamelogic.Instance.HasUltimatePack()) { 
 			int time = Gamelogic.Instance.GetRemainingFreeSkinsTime();
-			int secs = (int)(time / 3600.0f + 0.5f);
-			textSkinTrialRemainingTime.text = secs+"H LEFT";
+			int hours = (int)(time / 3600.0f + 0.5f);
+			textSkinTrialRemainingTime.text = hours+"H LEFT";
 		}
 		
 	}
 	
 	public void SetMission() {
-		int prg = Gamelogic.Instance.MissionSystem.CurrentLevel;
+		int level = Gamelogic.Instance.MissionSystem.CurrentLevel;
 		int maxLevel = MissionSystem.MAX_LEVEL;
-		bool has = (prg <= maxLevel);
+		bool has = (level <= maxLevel);
 		
 		hasMissionContainer.gameObject.SetActive(has);
 		noMissionContainer.gameObject.SetActive(!has);
@@ -745,7 +745,7 @@ public class GUI_Menu : MonoBehaviour {
 			int t = Gamelogic.Instance.MissionSystem.GetCurrentMissionTarget();
 			int s = Gamelogic.Instance.MissionSystem.GetCurrentMissionSkipPrice();
 			
-			missionTitle.text = "MISSION " + prg + " / " + maxLevel;
+			missionTitle.text = "MISSION " + level + " / " + maxLevel;
 			missionDesc.text = desc;
 			missionProgress.text = c + " / " + t;
 			missionSkipPrice.text = s + "";
@@ -1433,12 +1433,12 @@ public class GUI_Menu : MonoBehaviour {
 		// time
 		
 		
-		TimeSpan tss = Gamelogic.Instance.remainingTimeToWeeklyLbd();
-		if (tss == TimeSpan.MinValue) {
+		TimeSpan timeLeft = Gamelogic.Instance.remainingTimeToWeeklyLbd();
+		if (timeLeft == TimeSpan.MinValue) {
 			textWeeklyTime.text = "0h  0m";
 		} else {
 			
-			textWeeklyTime.text = Mathf.Max((int)tss.TotalHours, 0) + "h  " + Mathf.Clamp(tss.Minutes, 0, 59) + "m";
+			textWeeklyTime.text = Mathf.Max((int)timeLeft.TotalHours, 0) + "h  " + Mathf.Clamp(timeLeft.Minutes, 0, 59) + "m";
 		}
 	
 		textNoSocial.text = "Log in to Play Services to participate!";

@@ -83,8 +83,8 @@ public class Zone : MonoBehaviour
         Decolorize();
         // RotateAround is relative, so the label holder's tilt adds to whatever rotation it
         // already has.
-        float seed = UnityEngine.Random.Range(-10f, -50f);
-        zoneTextHolder.RotateAround(transform.position, Vector3.forward, seed);
+        float angle = UnityEngine.Random.Range(-10f, -50f);
+        zoneTextHolder.RotateAround(transform.position, Vector3.forward, angle);
 
         // Keeps the perfect texts the same world size at any zone scale: a zone of scale 2 gives
         // them 0.5.
