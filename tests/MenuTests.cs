@@ -26,7 +26,7 @@ public class MenuTests {
 		return Mission(M.missionTitle, M.missionDesc, M.missionProgress);
 	}
 
-	// Job 6: mission in menu and game, completed banner, level-up at results, skip for stars (shop when short), ball unlock popup.
+	// Mission in menu and game, completed banner, level-up at results, skip for stars (shop when short), ball unlock popup.
 	static void MissionsBody() {
 		PlayerPrefs.SetInt("Tut5", 1);
 		PlayerPrefs.SetInt("msncl", 4);
@@ -56,7 +56,7 @@ public class MenuTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 7: the next calendar day shows the day's reward, then the star popup adds it.
+	// The next calendar day shows the day's reward, then the star popup adds it.
 	static void DailyBonusPanelBody() {
 		PlayerPrefs.SetString("z_lastdailybonustime", DateTime.Now.AddDays(-1).Ticks.ToString());
 		PlayerPrefs.SetInt("z_dailybonusdays", 2);
@@ -75,7 +75,7 @@ public class MenuTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 8: shop prices, unpaid purchase locks and releases input, paid packs and ultimate pack, restore.
+	// Shop prices, unpaid purchase locks and releases input, paid packs and ultimate pack, restore.
 	static void ShopAndPurchasesBody() {
 		Play.ToMenu();
 		Play.Do("tap star", "wait 1.5");
@@ -119,7 +119,7 @@ public class MenuTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 9: the free pack plays a rewarded video (+5 stars with the popup); offline it says CHECK LATER... and shows the no-video popup.
+	// The free pack plays a rewarded video (+5 stars with the popup); offline it says CHECK LATER... and shows the no-video popup.
 	static void RewardedVideoBody() {
 		Play.ToMenu();
 		Play.Do("tap star", "wait 1.5");
@@ -145,7 +145,7 @@ public class MenuTests {
 		Assert.Same(Resources.Load<Material>("Skin" + k + "/GUI/button"), Object.FindObjectsOfType<SkinMaterial>()[0].GetComponent<MeshRenderer>().sharedMaterial);
 	}
 
-	// Job 10: free trial popup, switching skins, trial over (popup, skin 0, ultimate offer), free switching with the ultimate pack.
+	// Free trial popup, switching skins, trial over (popup, skin 0, ultimate offer), free switching with the ultimate pack.
 	static void SkinsBody() {
 		PlayerPrefs.SetInt("Tut5", 1);
 		Play.ToMenu();
@@ -180,7 +180,7 @@ public class MenuTests {
 			.OrderByDescending(b => b.transform.position.y).Take(8).Select(b => b.name.text + ":" + b.desc.text));
 	}
 
-	// Job 11: Random, Default and the balls (locked ones show "N missions"); an unlocked choice is kept and used in the next round.
+	// Random, Default and the balls (locked ones show "N missions"); an unlocked choice is kept and used in the next round.
 	static void BallSelectionBody() {
 		PlayerPrefs.SetInt("Tut5", 1);
 		PlayerPrefs.SetInt("msncl", 11);

@@ -1,4 +1,5 @@
-// Jobs 1-5 and 21 played through the example, and the rules of a round they rest on.
+// The start, the tutorial, a round, game over and continue, the results and the FPS counter, played
+// through the example, and the rules of a round they rest on.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -61,7 +62,7 @@ public class RoundTests {
 		Assert.True(Vector2.Distance(pos, posAfter) < 0.01f && Vector2.Distance(force, forceAfter) < 0.01f, pos + " " + force);
 	}
 
-	// Job 1: splash fades, plugins set up, scene 1 loaded, menu with highscore, 15 stars, mission 1.
+	// Splash fades, plugins set up, scene 1 loaded, menu with highscore, 15 stars, mission 1.
 	[Fact] public void Start() => Play.Isolated(typeof(RoundTests), nameof(StartBody));
 	static void StartBody() {
 		Play.Start("wait 1.2");
@@ -77,7 +78,7 @@ public class RoundTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 2: the how-to-play loop; taps count once its continue text shows; then stored as done.
+	// The how-to-play loop; taps count once its continue text shows; then stored as done.
 	[Fact] public void Tutorial() => Play.Isolated(typeof(RoundTests), nameof(TutorialBody));
 	static void TutorialBody() {
 		Play.ToMenu();
@@ -95,7 +96,7 @@ public class RoundTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 3: the bar swings, the ball flies from the held force, lands and scores, a new zone comes, the camera follows; a walled zone is landed on and left.
+	// The bar swings, the ball flies from the held force, lands and scores, a new zone comes, the camera follows; a walled zone is landed on and left.
 	[Fact] public void PlayRound() => Play.Isolated(typeof(RoundTests), nameof(PlayRoundBody));
 	static void PlayRoundBody() {
 		InGame();
@@ -133,7 +134,7 @@ public class RoundTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 4: a miss shows the offer and its price; paying doubles the price and puts the ball back; waiting ends the run.
+	// A miss shows the offer and its price; paying doubles the price and puts the ball back; waiting ends the run.
 	[Fact] public void GameOverAndContinue() => Play.Isolated(typeof(RoundTests), nameof(GameOverAndContinueBody));
 	static void GameOverAndContinueBody() {
 		InGame();
@@ -154,7 +155,7 @@ public class RoundTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 5: score and highscore shown, new highscore stored and submitted, weekly score sent, mission level-up, no ad before the 10th play.
+	// Score and highscore shown, new highscore stored and submitted, weekly score sent, mission level-up, no ad before the 10th play.
 	[Fact] public void Results() => Play.Isolated(typeof(RoundTests), nameof(ResultsBody));
 	static void ResultsBody() {
 		PlayerPrefs.SetFloat("msnpr", 1);
@@ -173,7 +174,7 @@ public class RoundTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 21: the FPS display with ms, FPS and screen size.
+	// The FPS display with ms, FPS and screen size.
 	[Fact] public void FpsCounter() => Play.Isolated(typeof(RoundTests), nameof(FpsCounterBody));
 	static void FpsCounterBody() {
 		Play.ToMenu();

@@ -1,4 +1,5 @@
-// Jobs 12-20 (weekly tournament, share, sound, play services, back, deep links, pause, more games, offline start) and the service rules they rest on.
+// The weekly tournament, share, sound, play services, back, deep links, pause, more games and the
+// offline start, and the service rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -45,7 +46,7 @@ public class ServiceTests {
 		Play.ToMenu();
 	}
 
-	// Job 12: a run's score is listed with its reward, hint and refresh work; after the period (a rival now leads) last period's rank 1 gives its popup and stars.
+	// A run's score is listed with its reward, hint and refresh work; after the period (a rival now leads) last period's rank 1 gives its popup and stars.
 	[Fact] public void WeeklyTournament() => Play.Isolated(typeof(ServiceTests), nameof(WeeklyBody));
 	static void WeeklyBody() {
 		string had = Environment.GetEnvironmentVariable("LEADERBOARD_PERIOD_SECONDS");
@@ -91,7 +92,7 @@ public class ServiceTests {
 		}
 	}
 
-	// Job 12, its other states: signed out, then offline.
+	// The weekly tournament's other states: signed out, then offline.
 	[Fact] public void WeeklySignedOutOrOffline() => Play.Isolated(typeof(ServiceTests), nameof(WeeklyStatesBody));
 	static void WeeklyStatesBody() {
 		PlayServices.PlayerName = "";
@@ -106,7 +107,7 @@ public class ServiceTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 13: the share text with the highscore goes to the Android plugin; like tries fb:// and opens the http page.
+	// The share text with the highscore goes to the Android plugin; like tries fb:// and opens the http page.
 	[Fact] public void ShareAndLike() => Play.Isolated(typeof(ServiceTests), nameof(ShareBody));
 	static void ShareBody() {
 		PlayerPrefs.SetInt("Sc", 42);
@@ -119,7 +120,7 @@ public class ServiceTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 14: sound off stores the setting, stops the music and plays no effect; on again restarts both.
+	// Sound off stores the setting, stops the music and plays no effect; on again restarts both.
 	[Fact] public void SoundOnOff() => Play.Isolated(typeof(ServiceTests), nameof(SoundBody));
 	static void SoundBody() {
 		Menu();
@@ -142,7 +143,7 @@ public class ServiceTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 15: the Play Services popup opens the leaderboards and achievements screens; a round reports its progress.
+	// The Play Services popup opens the leaderboards and achievements screens; a round reports its progress.
 	[Fact] public void PlayServicesScreens() => Play.Isolated(typeof(ServiceTests), nameof(PlayServicesBody));
 	static void PlayServicesBody() {
 		PlayerPrefs.SetInt("Sc", 7);
@@ -158,7 +159,7 @@ public class ServiceTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 16: back closes the topmost panel; on the bare menu it asks to quit, and quitting ends the program.
+	// Back closes the topmost panel; on the bare menu it asks to quit, and quitting ends the program.
 	[Fact] public void BackAndQuit() => Play.Isolated(typeof(ServiceTests), nameof(BackBody));
 	static void BackBody() {
 		Menu();
@@ -179,7 +180,7 @@ public class ServiceTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 17: deep links share, show more games, open the shop and start a round.
+	// Deep links share, show more games, open the shop and start a round.
 	[Fact] public void DeepLinks() => Play.Isolated(typeof(ServiceTests), nameof(DeepLinksBody));
 	static void DeepLinksBody() {
 		Menu();
@@ -195,7 +196,7 @@ public class ServiceTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 18: pausing saves mission progress and ball choice, schedules the daily-reward notification on the device, tells analytics; resuming measures a session.
+	// Pausing saves mission progress and ball choice, schedules the daily-reward notification on the device, tells analytics; resuming measures a session.
 	[Fact] public void PauseAndResume() => Play.Isolated(typeof(ServiceTests), nameof(PauseBody));
 	static void PauseBody() {
 		Menu();
@@ -221,7 +222,7 @@ public class ServiceTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 19: the more-games button shows Chartboost's page.
+	// The more-games button shows Chartboost's page.
 	[Fact] public void MoreGames() => Play.Isolated(typeof(ServiceTests), nameof(MoreGamesBody));
 	static void MoreGamesBody() {
 		Menu();
@@ -230,7 +231,7 @@ public class ServiceTests {
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job 20: started offline, no ad network is initialised until the connection opens.
+	// Started offline, no ad network is initialised until the connection opens.
 	[Fact] public void OfflineStart() => Play.Isolated(typeof(ServiceTests), nameof(OfflineBody));
 	static void OfflineBody() {
 		PlayerPrefs.SetInt("Tut5", 1);
